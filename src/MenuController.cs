@@ -3,6 +3,10 @@ using System.Collections;
 
 public class MenuController : MonoBehaviour {
 	
+	/// <summary>The values of menuState: 0 while the missions wait for a choice, 1 on the weapon panel.</summary>
+	public static class MenuState {
+		public const int nowWaiting = 0;
+	}
 	
 	public GEAnim topPanel;
 	public GameObject weaponPanel;
