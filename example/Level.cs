@@ -35,7 +35,7 @@ public partial class Host {
 			for (int j = 0; j < spawnSets[s].Length; j++) {
 				float x = j * 10 - 35 + s * 25;
 				Add<SpawnBehaviour>("spawn" + j, spawn.spawnSets[s], spawnSets[s][j] + "Spawn").transform.position = new Vector3(x, 0, 0);
-				Add<Collider>("target" + j, spawn.targetSets[s], "Target").transform.position = new Vector3(x, 0, 40);
+				Add<Collider>("target" + j, spawn.targetSets[s], "Target").transform.position = new Vector3(x + 20, 0, 40);
 			}
 		}
 		spawn.spawnSets[0].transform.GetChild(1).GetComponent<SpawnBehaviour>().run = true;

@@ -38,6 +38,7 @@ public class Run {
 	}
 
 	public string Look () { return host.Look(); }
+	public string Log { get { return log.ToString(); } }
 
 	/// <summary>From the start through Loading and the splash to the missions.</summary>
 	public string Menu () { return Do("wait 3.1", "ExitSplash", "wait 0.5"); }
