@@ -57,8 +57,7 @@ public partial class Host {
 
 	/// <summary>Calls the public method on every active component that has it, as a tapped button would.</summary>
 	void Tap (string[] words) {
-		var calls = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>())
-			.Select(c => (c, m: c.GetType().GetMethods().FirstOrDefault(m => m.Name == words[0] && m.GetParameters().Length == words.Length - 1)))
+		var calls = Engine.Active<MonoBehaviour>().Select(c => (c, m: c.GetType().GetMethods().FirstOrDefault(m => m.Name == words[0] && m.GetParameters().Length == words.Length - 1)))
 			.Where(call => call.m != null).ToList();
 		if (calls.Count == 0) {
 			Console.WriteLine("nothing here answers " + words[0]);
@@ -69,7 +68,7 @@ public partial class Host {
 	}
 
 	public string Look () {
-		var live = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<MonoBehaviour>()).ToList();
+		var live = Engine.Active<MonoBehaviour>();
 		return string.Join("\n", new[] { "scene " + scene }
 			.Concat(live.OfType<UILabel>().Select(l => "label " + l.text.Replace("\n", "\\n")))
 			.Concat(live.OfType<UISprite>().Where(s => s.enabled).Select(s => "sprite " + s.gameObject.name)));

@@ -24,7 +24,7 @@ namespace UnityEngine {
 		public static void Frame (float dt) {
 			Time.deltaTime = dt;
 			Time.time += dt;
-			List<MonoBehaviour> all = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+			List<MonoBehaviour> all = Behaviours();
 			all.ForEach(Live);
 			foreach (MonoBehaviour b in all.Where(b => b.live && !b.started)) {
 				b.started = true;
@@ -53,7 +53,7 @@ namespace UnityEngine {
 
 		/// <summary>Ends the scene: OnDisable for each live behaviour, and no objects left.</summary>
 		public static void Unload () {
-			foreach (MonoBehaviour b in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.live)) {
+			foreach (MonoBehaviour b in Behaviours().Where(b => b.live)) {
 				b.live = false;
 				Call(b, "OnDisable");
 			}
@@ -70,7 +70,10 @@ namespace UnityEngine {
 			}
 		}
 
-		static IEnumerable<T> Active<T> () { return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList(); }
+		/// <summary>The components of type T on active objects.</summary>
+		public static List<T> Active<T> () { return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList(); }
+
+		static List<MonoBehaviour> Behaviours () { return objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList(); }
 
 		static void Live (MonoBehaviour b) {
 			bool on = b.enabled && b.gameObject.activeInHierarchy;
@@ -85,7 +88,7 @@ namespace UnityEngine {
 		}
 
 		static void Triggers () {
-			List<Collider> colliders = Active<Collider>().ToList();
+			List<Collider> colliders = Active<Collider>();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {

@@ -14,7 +14,7 @@ public class LevelTests {
 		return run;
 	}
 
-	static List<AgentNavigation> Creatures () { return Run.All<AgentNavigation>(); }
+	static List<AgentNavigation> Creatures () { return Engine.Active<AgentNavigation>(); }
 	static AgentNavigation Of (string kind) { return Creatures().First(c => c.gameObject.tag == kind); }
 	static int State (AgentNavigation c) { return c.agentAnimator.GetInteger("state"); }
 

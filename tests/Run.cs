@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -46,7 +45,6 @@ public class Run {
 	/// <summary>From the missions through the weapon panel to the Loading screen.</summary>
 	public string Play () { return Do("ContinueButton", "wait 0.1", "ContinueButton", "GotoLoadScreen", "wait 0.1"); }
 
-	public static List<T> All<T> () { return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToList(); }
 	public static T One<T> () { return Engine.objects.SelectMany(o => o.GetComponents<T>()).First(); }
 	public static GameObject Named (string name) { return Engine.objects.First(o => o.name == name); }
 }
