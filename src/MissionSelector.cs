@@ -80,7 +80,7 @@ public class MissionSelector : MonoBehaviour {
 		selectionOnlyOnce = false;
 
 		if (seenSplash) {
-			splash = true;
+			splash = false;
 		} else {
 			splash = true;	
 		}
