@@ -49,7 +49,7 @@ public class MenuController : MonoBehaviour {
 		nextWep.SetActive(false);
 		weaponCamera.enabled = false;
 		weaponUIBG.SetActive(false);
-		menuState = 0;
+		menuState = MenuState.nowWaiting;
 		topPanel.gameObject.SetActive(false);
 		weaponPanel.gameObject.SetActive(false);
 		black2.gameObject.SetActive(false);
@@ -87,7 +87,7 @@ public class MenuController : MonoBehaviour {
 	
 	public void ContinueButton() {
 		if (PurchaseController.continueAllowed) {
-			if (menuState == 0) {
+			if (menuState == MenuState.nowWaiting) {
 				prevEnv.SetActive(false);
 				nextEnv.SetActive(false);
 				prevWep.SetActive(true);
@@ -119,7 +119,7 @@ public class MenuController : MonoBehaviour {
 		if (menuState == 1) {
 		weaponCamera.enabled = false;
 		weaponUIBG.SetActive(false);
-		menuState = 0;
+		menuState = MenuState.nowWaiting;
 		topPanel.gameObject.SetActive(false);
 		weaponPanel.gameObject.SetActive(false);
 		missionSelector.ShowUIMoving();
@@ -132,7 +132,7 @@ public class MenuController : MonoBehaviour {
 		prevWep.SetActive(false);
 		nextWep.SetActive(false);
 		}
-		else if (menuState == 0) {
+		else if (menuState == MenuState.nowWaiting) {
 			purchaseController.RestorePurchases();
 		}
 	}
