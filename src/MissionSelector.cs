@@ -371,26 +371,22 @@ public class MissionSelector : MonoBehaviour {
 		// tag.
 		if (misSelected == 0) {
 			selected0.SetActive(true);
-			GameObject instantiatedParticle0;
-			instantiatedParticle0 = (GameObject)Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM0Spawn").GetComponent<Transform>().position, Quaternion.identity);
+			Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM0Spawn").GetComponent<Transform>().position, Quaternion.identity);
 		}
 		
 		if (misSelected == 1) {
 			selected1.SetActive(true);
-			GameObject instantiatedParticle1;
-			instantiatedParticle1 = (GameObject)Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM1Spawn").GetComponent<Transform>().position, Quaternion.identity);
+			Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM1Spawn").GetComponent<Transform>().position, Quaternion.identity);
 		}
 		
 		if (misSelected == 2) {
 			selected2.SetActive(true);
-			GameObject instantiatedParticle2;
-			instantiatedParticle2 = (GameObject)Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM2Spawn").GetComponent<Transform>().position, Quaternion.identity);
+			Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM2Spawn").GetComponent<Transform>().position, Quaternion.identity);
 		}
 		
 		if (misSelected == 3) {
 			selected3.SetActive(true);
-			GameObject instantiatedParticle3;
-			instantiatedParticle3 = (GameObject)Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM3Spawn").GetComponent<Transform>().position, Quaternion.identity);
+			Instantiate(particles, GameObject.FindGameObjectWithTag("MenuM3Spawn").GetComponent<Transform>().position, Quaternion.identity);
 		}
 
 		// Must run before tTable is read below. tTable is indexed as [mission, environment].
