@@ -40,87 +40,67 @@ public class MissionParameters : MonoBehaviour {
 	}
 	
 	public string missionA0_short () {		
-		string missionA0_short = "   PREHISTORIC SANDS";
-		return missionA0_short;
+		return "   PREHISTORIC SANDS";
 	}	
 	public string missionA1_short () {		
-		string missionA1_short = "   HIGH ABOVE";
-		return missionA1_short;
+		return "   HIGH ABOVE";
 	}	
 	public string missionA2_short () {		
-		string missionA2_short = "   TRICERATOPS RUN";
-		return missionA2_short;
+		return "   TRICERATOPS RUN";
 	}	
 	public string missionA3_short () {		
-		string missionA3_short = "   AIRBORNE SNIPER";
-		return missionA3_short;
+		return "   AIRBORNE SNIPER";
 	}	
 	public string missionA4_short () {		
-		string missionA4_short = "blah";
-		return missionA4_short;
+		return "blah";
 	}
 
 	public string missionB0_short () {		
-		string missionB0_short = "   DEATH VALLEY";
-		return missionB0_short;
+		return "   DEATH VALLEY";
 	}	
 	public string missionB1_short () {		
-		string missionB1_short = "   PREDATORS";
-		return missionB1_short;
+		return "   PREDATORS";
 	}	
 	public string missionB2_short () {		
-		string missionB2_short = "   RAPTORS!";
-		return missionB2_short;
+		return "   RAPTORS!";
 	}	
 	public string missionB3_short () {		
-		string missionB3_short = "   BLOOD LUST";
-		return missionB3_short;
+		return "   BLOOD LUST";
 	}	
 	public string missionB4_short () {		
-		string missionB4_short = "  BLAH";
-		return missionB4_short;
+		return "  BLAH";
 	}
 		
 	public string missionC0_short () {		
-		string missionC0_short = "   ARCTIC RAPTORS";
-		return missionC0_short;
+		return "   ARCTIC RAPTORS";
 	}	
 	public string missionC1_short () {		
-		string missionC1_short = "   SKY HUNT";
-		return missionC1_short;
+		return "   SKY HUNT";
 	}	
 	public string missionC2_short () {		
-		string missionC2_short = "   SILENT KILLER";
-		return missionC2_short;
+		return "   SILENT KILLER";
 	}	
 	public string missionC3_short () {		
-		string missionC3_short = "   SPINOSAUR!";
-		return missionC3_short;
+		return "   SPINOSAUR!";
 	}	
 	public string missionC4_short () {		
-		string missionC4_short = "   BLAH";
-		return missionC4_short;
+		return "   BLAH";
 	}
 		
 	public string missionD0_short () {		
-		string missionD0_short = "   HELL ON EARTH";
-		return missionD0_short;
+		return "   HELL ON EARTH";
 	}	
 	public string missionD1_short () {		
-		string missionD1_short = "   VOLCANIC STRIKE";
-		return missionD1_short;
+		return "   VOLCANIC STRIKE";
 	}	
 	public string missionD2_short () {		
-		string missionD2_short = "   THE PEAK";
-		return missionD2_short;
+		return "   THE PEAK";
 	}	
 	public string missionD3_short () {		
-		string missionD3_short = "   SPINOSAUR MAYHEM";
-		return missionD3_short;
+		return "   SPINOSAUR MAYHEM";
 	}	
 	public string missionD4_short () {		
-		string missionD4_short = "   BLAH";
-		return missionD4_short;
+		return "   BLAH";
 	}
 	
 	/// <summary>
