@@ -206,74 +206,74 @@ public class AgentSpawn : MonoBehaviour
         {
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "TricerSpawn")
             {
-                GameObject temp = (GameObject)Instantiate(tricer, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(tricer, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
              if (spawnSets[i].transform.GetChild(j).gameObject.tag == "Tricer1Spawn")
             {
-                GameObject temp = (GameObject)Instantiate(tricer1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(tricer1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "ParasaurSpawn")
             {
-                GameObject temp = (GameObject)Instantiate(parasaur, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(parasaur, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "Parasaur1Spawn")
             {
-                GameObject temp = (GameObject)Instantiate(parasaur1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(parasaur1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "SpinosaurSpawn")
             {
-                GameObject temp = (GameObject)Instantiate(spinosaur, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(spinosaur, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "Spinosaur1Spawn")
             {
-                GameObject temp = (GameObject)Instantiate(spinosaur1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(spinosaur1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "PterosaurSpawn")
             {
-                GameObject temp = (GameObject)Instantiate(pterosaur, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(pterosaur, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "Pterosaur1Spawn")
             {
-                GameObject temp = (GameObject)Instantiate(pterosaur1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(pterosaur1, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
             if (spawnSets[i].transform.GetChild(j).gameObject.tag == "RaptorSpawn")
             {
-                GameObject temp = (GameObject)Instantiate(raptor, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
-                SetAgentTargets(temp, i, j);
+                GameObject agent = (GameObject)Instantiate(raptor, spawnSets[i].transform.GetChild(j).transform.position, Quaternion.identity);
+                SetAgentTargets(agent, i, j);
             }
         }
 	}
 
-    private void SetAgentTargets(GameObject temp, int i, int j)
+    private void SetAgentTargets(GameObject agent, int i, int j)
     {
         spawnedNet[i] += 1;
         // Spawn point j pairs with child j of the same target set, so target sets need matching
         // child order and at least as many children.
-        temp.GetComponent<AgentNavigation>().target = targetSets[i].transform.GetChild(j);
-        temp.GetComponent<AgentNavigation>().flyHeight = spawnSets[i].transform.GetChild(j).GetComponent<SpawnBehaviour>().flyLevel;
-        temp.GetComponent<AgentNavigation>().startInAir = spawnSets[i].transform.GetChild(j).GetComponent<SpawnBehaviour>().startInAir;
+        agent.GetComponent<AgentNavigation>().target = targetSets[i].transform.GetChild(j);
+        agent.GetComponent<AgentNavigation>().flyHeight = spawnSets[i].transform.GetChild(j).GetComponent<SpawnBehaviour>().flyLevel;
+        agent.GetComponent<AgentNavigation>().startInAir = spawnSets[i].transform.GetChild(j).GetComponent<SpawnBehaviour>().startInAir;
         // The ragdoll's copy is the one passed to CheckDeathPreReq on escape.
-        temp.GetComponent<CustomRagdoll>().spawnSet = i;
-        temp.GetComponent<AgentNavigation>().spawnSet = i;
+        agent.GetComponent<CustomRagdoll>().spawnSet = i;
+        agent.GetComponent<AgentNavigation>().spawnSet = i;
 
         // If both eat and run are set, eat wins.
         if (spawnSets[i].transform.GetChild(j).GetComponent<SpawnBehaviour>().eat)
         {
             Debug.Log("eating spawn point");
-            temp.GetComponent<AgentNavigation>().eating = true;
+            agent.GetComponent<AgentNavigation>().eating = true;
         }
         else if (spawnSets[i].transform.GetChild(j).GetComponent<SpawnBehaviour>().run)
         {
             Debug.Log("running spawn point");
-            temp.GetComponent<AgentNavigation>().scared = true;
+            agent.GetComponent<AgentNavigation>().scared = true;
         }
     }
 }
